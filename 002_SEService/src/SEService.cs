@@ -55,13 +55,13 @@ namespace SEService
             // Teardown is the exact reverse of Initialize, so each component stops before the ones
             // it was started after. Any new component must be added to both lists in mirrored
             // positions.
+            ServicesHost.GetServiceObject<IShellPipeService>().Deinitialize();
             ServicesHost.GetServiceObject<IHydrationtMonitor>().Deinitialize();
             ServicesHost.GetServiceObject<IFileSystemEventMonitor>().Deinitialize();
             ServicesHost.GetServiceObject<ISharePointFileService>().Deinitialize();
-            ServicesHost.GetServiceObject<IShellPipeService>().Deinitialize();
             ServicesHost.GetServiceObject<IEncryptionService>().Deinitialize();
-            ServicesHost.GetServiceObject<IPolicyStore>().Deinitialize();
             ServicesHost.GetServiceObject<ISessionService>().Deinitialize();
+            ServicesHost.GetServiceObject<IPolicyStore>().Deinitialize();
             ServicesHost.GetServiceObject<IUIActionNotifier>().Deinitialize();
             ServicesHost.GetServiceObject<IProcessStore>().Deinitialize();
             ServicesHost.GetServiceObject<IWindowsPathConverter>().Deinitialize();

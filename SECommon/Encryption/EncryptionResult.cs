@@ -1,0 +1,11 @@
+namespace SECommon.Encryption
+{
+    public enum EncryptionResult
+    {
+        Success,
+        AlreadyEncrypted,
+        NotEncrypted,
+        NoKey,
+        Failed
+    }
+}

@@ -1,0 +1,8 @@
+using SECommon.Services;
+
+namespace SECommon.Logging
+{
+    public interface ILogService : IService
+    {
+    }
+}

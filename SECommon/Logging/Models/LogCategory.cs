@@ -1,0 +1,9 @@
+namespace SECommon.Logging.Models
+{
+    public enum LogCategory
+    {
+        Service,
+        Process,
+        Login
+    }
+}

@@ -1,0 +1,10 @@
+namespace SECommon.Logging.Models
+{
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error
+    }
+}

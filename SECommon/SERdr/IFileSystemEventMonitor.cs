@@ -1,0 +1,8 @@
+using SECommon.Services;
+
+namespace SECommon.SERdr
+{
+    public interface IFileSystemEventMonitor : IService
+    {
+    }
+}

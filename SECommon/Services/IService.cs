@@ -1,0 +1,9 @@
+namespace SECommon.Services
+{
+    public interface IService
+    {
+        void Initialize();
+
+        void Deinitialize();
+    }
+}

@@ -1,0 +1,6 @@
+namespace SECommon.Services
+{
+    public interface IUIActionNotifier : IService
+    {
+    }
+}

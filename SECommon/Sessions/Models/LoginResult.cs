@@ -1,0 +1,10 @@
+namespace SECommon.Sessions.Models
+{
+    public enum LoginResult
+    {
+        Success,
+        AlreadyLoggedIn,
+        InvalidCredentials,
+        Failed
+    }
+}

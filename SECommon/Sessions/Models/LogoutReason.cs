@@ -1,0 +1,7 @@
+namespace SECommon.Sessions.Models
+{
+    public enum LogoutReason
+    {
+        UserInitiated
+    }
+}

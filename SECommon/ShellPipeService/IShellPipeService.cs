@@ -1,0 +1,8 @@
+using SECommon.Services;
+
+namespace SECommon.ShellPipeService
+{
+    public interface IShellPipeService : IService
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using SECommon.Services;
+
+namespace SECommon.Utilities
+{
+    public interface IWindowsPathConverter : IService
+    {
+    }
+}

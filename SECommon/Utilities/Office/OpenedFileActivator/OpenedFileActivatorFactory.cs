@@ -1,0 +1,10 @@
+namespace SECommon.Utilities.Office.OpenedFileActivator
+{
+    public static class OpenedFileActivatorFactory
+    {
+        public static OfficeFileActivator GetByExePath(string exePath)
+        {
+            return new OfficeFileActivator(exePath);
+        }
+    }
+}

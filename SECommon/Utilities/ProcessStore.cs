@@ -1,0 +1,9 @@
+using SECommon.Services;
+
+namespace SECommon.Utilities
+{
+    /// <summary>Lifecycle only: its peer is not part of this code.</summary>
+    public class ProcessStore : HostedService, IProcessStore
+    {
+    }
+}

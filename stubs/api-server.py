@@ -37,8 +37,6 @@ class Handler(BaseHTTPRequestHandler):
 
     def do_POST(self):
         self.rfile.read(int(self.headers.get("Content-Length", 0)))
-        if self.path != "/token":
-            return self.answer(404, b"not found")
         self.answer(200, f"{secrets.token_urlsafe(32)}\nCN=SEService Sign-In Stand-in\n".encode("utf-8"))
 
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using PelsaZo.Policies.Models;
 using SECommon.Policies.Models;
 using Xunit;
@@ -80,7 +81,7 @@ namespace SEService.Tests
         }
     }
 
-    /// <summary>Jobs run while neither the user-mode service nor the stand-in server is up.</summary>
+    /// <summary>Run while neither the service nor the stand-in server is up.</summary>
     public class StandaloneJobTests
     {
         [Fact]
@@ -90,6 +91,7 @@ namespace SEService.Tests
             var start = ReadLog().Length;
             Start("mono-service", "-l:" + lockFile, ExePath, "--service-mode").WaitForExit();
             WaitFor(() => ReadLog(start).Contains("Locker connection initialized"));
+            Thread.Sleep(1000); // mono-service handles TERM only after OnStart has returned.
             Start("kill", "-TERM", File.ReadAllText(lockFile).Trim()).WaitForExit();
             WaitFor(() => ReadLog(start).Contains("SESERVICE EXITING"));
 

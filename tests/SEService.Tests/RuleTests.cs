@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SEService.Tests
 {
-    /// <summary>The policy and encryption rules, in process, joined as the service joins them.</summary>
+    /// <summary>In process, joined as the service joins them.</summary>
     public class RuleTests
     {
         private readonly string folder = Path.GetTempPath() + Guid.NewGuid();

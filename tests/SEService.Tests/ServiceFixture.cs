@@ -15,7 +15,7 @@ namespace SEService.Tests
     {
         public static readonly string Root = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "/../../../../..");
 
-        public static readonly string ExePath = Root + "/002_SEService/bin/Debug/net48/SEService.exe";
+        public static readonly string ExePath = Root + "/SEService/bin/Debug/net48/SEService.exe";
 
         public readonly int LogStart = ReadLog().Length;
 

@@ -76,7 +76,7 @@ namespace SEService
             // the process exits without starting the service.
             if (args.Length > 2 && args[0] == ServiceExeRunParams.OpenOfficeFile)
             {
-                LogService.LogLocalized(LogCategory.Process, LogLevel.Debug, $"Run 'SEService.exe {args[0]} {args[1]} {args[2]}'", Array.Empty<object>());
+                LogService.LogLocalized(LogCategory.Process, LogLevel.Debug, $"Run 'SEService.exe {args[0]} {args[1]} {args[2]}'");
 
                 try
                 {
@@ -108,7 +108,7 @@ namespace SEService
 
             if (args.Length > 2 && args[0] == ServiceExeRunParams.ActivateOpenedOfficeFile)
             {
-                LogService.LogLocalized(LogCategory.Process, LogLevel.Debug, $"Run 'SEService.exe {args[0]} {args[1]} {args[2]}'", Array.Empty<object>());
+                LogService.LogLocalized(LogCategory.Process, LogLevel.Debug, $"Run 'SEService.exe {args[0]} {args[1]} {args[2]}'");
 
                 try
                 {
@@ -132,7 +132,7 @@ namespace SEService
                 // Failure is not thrown but returned as result, which only selects the log level.
                 var result = SsoHelper.GetSharePointAccessTokenInteractive(url, out var accessToken, out var certIssuer);
 
-                LogService.LogLocalized(LogCategory.Process, result is LoginResult.Success or LoginResult.AlreadyLoggedIn ? LogLevel.Debug : LogLevel.Warning, string.Format("Run 'SEService.exe --sharepoint-token {0}: {1} as {2}'", args[1], result, certIssuer), Array.Empty<object>());
+                LogService.LogLocalized(LogCategory.Process, result is LoginResult.Success or LoginResult.AlreadyLoggedIn ? LogLevel.Debug : LogLevel.Warning, string.Format("Run 'SEService.exe --sharepoint-token {0}: {1} as {2}'", args[1], result, certIssuer));
 
                 return;
             }
@@ -141,7 +141,7 @@ namespace SEService
             {
                 MsalTokenCache.ClearTokenCache(null);
 
-                LogService.LogLocalized(LogCategory.Login, LogLevel.Info, "Run 'SEService.exe --clear-token-cache'", Array.Empty<object>());
+                LogService.LogLocalized(LogCategory.Login, LogLevel.Info, "Run 'SEService.exe --clear-token-cache'");
 
                 return;
             }

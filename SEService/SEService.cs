@@ -69,7 +69,7 @@ namespace SEService
 
             // Logged after the log service is deinitialized, so this line depends on LogService
             // still accepting static calls at that point.
-            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, "<-------------------- SESERVICE EXITING -------------------->", Array.Empty<object>());
+            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, "<-------------------- SESERVICE EXITING -------------------->");
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace SEService
             {
                 // Written before the log service is hosted, so it goes through the static
                 // LogService entry point.
-                LogService.LogLocalized(LogCategory.Service, LogLevel.Info, "<-------------------- " + PathHelper.GetExecutingProcessPath() + " STARTING -------------------->", Array.Empty<object>());
+                LogService.LogLocalized(LogCategory.Service, LogLevel.Info, "<-------------------- " + PathHelper.GetExecutingProcessPath() + " STARTING -------------------->");
 
                 // Set up before any component starts, so failures on background threads during
                 // startup are covered too.

@@ -14,7 +14,7 @@ namespace SECommon.Logging
 
         private static readonly string LogFilePath = Path.Combine(Path.GetDirectoryName(PathHelper.GetExecutingProcessPath()), "SEService.log");
 
-        public static void LogLocalized(LogCategory category, LogLevel level, string message, object[] args)
+        public static void LogLocalized(LogCategory category, LogLevel level, string message, params object[] args)
         {
             var text = args != null && args.Length > 0 ? string.Format(message, args) : message;
             var line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} {category}: {text}{Environment.NewLine}";
@@ -29,7 +29,7 @@ namespace SECommon.Logging
 
         public static void LogExceptionLocalized(LogCategory category, LogLevel level, Exception exception)
         {
-            LogLocalized(category, level, exception.HarvestExceptionDetails(), Array.Empty<object>());
+            LogLocalized(category, level, exception.HarvestExceptionDetails());
         }
     }
 }

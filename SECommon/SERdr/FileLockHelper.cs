@@ -1,4 +1,3 @@
-using System;
 using SECommon.Logging;
 using SECommon.Logging.Models;
 
@@ -9,7 +8,7 @@ namespace SECommon.SERdr
         /// <summary>Its peer, the file-system driver's locker, is not part of this code.</summary>
         public static void InitializeLockerConnection()
         {
-            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, "Locker connection initialized", Array.Empty<object>());
+            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, "Locker connection initialized");
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using SECommon.Logging;
 using SECommon.Logging.Models;
 
@@ -8,12 +7,12 @@ namespace SECommon.Services
     {
         public virtual void Initialize()
         {
-            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, GetType().Name + " initialized", Array.Empty<object>());
+            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, GetType().Name + " initialized");
         }
 
         public virtual void Deinitialize()
         {
-            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, GetType().Name + " deinitialized", Array.Empty<object>());
+            LogService.LogLocalized(LogCategory.Service, LogLevel.Info, GetType().Name + " deinitialized");
         }
     }
 }

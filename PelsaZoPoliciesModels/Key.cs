@@ -40,7 +40,7 @@ namespace PelsaZo.Policies.Models
         /// </summary>
         public override bool Equals(object obj)
         {
-            return obj is Key && obj != null && (obj as Key).Id == Id;
+            return obj is Key key && key.Id == Id;
         }
 
         /// <inheritdoc />

@@ -86,7 +86,7 @@ namespace SECommon.Encryption
             try
             {
                 var content = File.ReadAllBytes(filePath);
-                var keyId = content.Length >= DataOffset && content.Take(Header.Length).SequenceEqual(Header) ? new Guid(content.Skip(6).Take(16).ToArray()) : (Guid?)null;
+                var keyId = content.Length >= DataOffset && content.Take(Header.Length).SequenceEqual(Header) ? new Guid(content.Skip(Header.Length).Take(16).ToArray()) : (Guid?)null;
 
                 return operation(content, keyId, PolicyStore.GetCurrentPolicy().Keys.FirstOrDefault(x => x.Id == keyId));
             }
